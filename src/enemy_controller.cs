@@ -98,7 +98,7 @@ public class enemy_controller : MonoBehaviour {
 
 
         // The enemy is frozen while dead or whenever the GUI is not in the InGame mode.
-        if (is_dead || gui_script.Mode != InGameGUI.Modes.InGame) return;
+        if (is_dead || gui_script.Mode != 0) return;
 
         if (is_hitted && type_of_enemy == enemy_type.zombie) {
             is_hit_playing();
