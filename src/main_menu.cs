@@ -204,7 +204,7 @@ public class main_menu : MonoBehaviour {
 
 	void Update () {
 		// Escape closes only the topmost screen, checked in the order settings, levels, missions.
-		// It has no effect on the main menu or the quit dialogue.
+		// On the main menu it opens the quit dialogue, as the phone's back button does.
 		if ( Input.GetKeyUp(KeyCode.Escape)) {
 
 			if ( is_setting ) {
@@ -213,6 +213,8 @@ public class main_menu : MonoBehaviour {
 				is_level_selection = false;
 			} else if ( is_mission_selection ) {
 				is_mission_selection = false;
+			} else {
+				is_quit_dia = true;
 			}
 		}
 	}

@@ -73,7 +73,7 @@ namespace UnityEngine {
 
 		/// <summary>Empties the scene, the levels, the input, the log, PlayerPrefs, the clock and the seed.</summary>
 		public static void Reset() {
-			scene.Clear();
+			foreach ( GameObject go in scene.ToArray() ) destroy(go, 0.0f);
 			levels.Clear();
 			routines.Clear();
 			timers.Clear();
@@ -223,6 +223,8 @@ namespace UnityEngine {
 				after(delay, target, () => destroy(target, 0.0f));
 				return;
 			}
+			// A destroyed object's behaviours get OnDisable first, as when it is deactivated.
+			( target as GameObject )?.SetActive(false);
 			target.destroyed = true;
 			if ( target is GameObject go ) {
 				scene.Remove(go);

@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine, not the engine itself: objects, components and the built-in
-// components that the game's scripts use (camera, colliders, rigidbody, navigation agent, animation).
+// components that the game's scripts use (camera, colliders, rigidbody, navigation agent, animation,
+// audio).
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -297,6 +298,31 @@ namespace UnityEngine {
 
 		internal AnimationState copy() {
 			return (AnimationState)MemberwiseClone();
+		}
+	}
+
+	/// <summary>A blank placeholder: only its name.</summary>
+	public class AudioClip : Object {
+	}
+
+	/// <summary>Plays nothing: each clip played writes a line, `sound name`. A source plays until it is stopped.</summary>
+	public class AudioSource : Behaviour {
+		public AudioClip clip;
+		public bool loop;
+
+		public bool isPlaying { get; private set; }
+
+		public void Play() {
+			isPlaying = true;
+			PlayOneShot(clip);
+		}
+
+		public void Stop() {
+			isPlaying = false;
+		}
+
+		public void PlayOneShot(AudioClip clip) {
+			Engine.write("sound " + clip?.name);
 		}
 	}
 }
