@@ -16,22 +16,22 @@ public class GameManager1 : MonoBehaviour {
 	public AudioClip request_air_strike;
 	public AudioClip mission_accomplish_sound;
 
-	private AudioSource music_source;
+	private AudioSource audio_source;
 
 	void Awake() {
 		// A stored "yes" means muted, as on the settings screen.
 		isSoundMute = PlayerPrefs.GetString("Sound") == "yes";
 		isMusicMute = PlayerPrefs.GetString("Music") == "yes";
-		music_source = GetComponent<AudioSource>();
+		audio_source = GetComponent<AudioSource>();
 	}
 
 	void Update() {
 		// Muting stops the music at once, and unmuting starts it again.
-		if ( music_source.isPlaying == isMusicMute ) {
+		if ( audio_source.isPlaying == isMusicMute ) {
 			if ( isMusicMute ) {
-				music_source.Stop();
+				audio_source.Stop();
 			} else {
-				music_source.Play();
+				audio_source.Play();
 			}
 		}
 	}
@@ -62,7 +62,7 @@ public class GameManager1 : MonoBehaviour {
 
 	void play(AudioClip clip) {
 		if ( !isSoundMute ) {
-			music_source.PlayOneShot(clip);
+			audio_source.PlayOneShot(clip);
 		}
 	}
 }
