@@ -62,7 +62,7 @@ public static class example {
 	}
 
 	/// <summary>A player bullet into the n-th enemy, as the weapon kit and the physics would send it.</summary>
-	static void shoot(int n, int damage) {
+	public static void shoot(int n, int damage) {
 		GameObject enemy = GameObject.FindGameObjectsWithTag("enemy_soldier").ElementAtOrDefault(n - 1);
 		if ( enemy == null ) {
 			Console.WriteLine("no enemy " + n);
@@ -72,6 +72,7 @@ public static class example {
 		bullet.transform.position = enemy.transform.position;
 		bullet.AddComponent<BoxCollider>();
 		bullet.AddComponent<Damage>().Damage = damage;
+		UnityEngine.Object.Destroy(bullet, 0.1f);
 	}
 
 	/// <summary>
@@ -134,7 +135,75 @@ public static class example {
 		return point;
 	}
 
+	/// <summary>An object made as a prefab asset: out of the scene until it is instantiated.</summary>
+	static GameObject prefab(string name) {
+		GameObject prefab = new GameObject(name);
+		Engine.Prefab(prefab);
+		return prefab;
+	}
+
 	static void level_scene() {
 		main_camera();
+		GameObject gui = new GameObject("gui") { tag = "ingamegui" };
+		InGameGUI gui_script = fill(gui.AddComponent<InGameGUI>());
+		gui_script.win_label_R = new Rect[4];
+		gui_script.ads_panel_obj = new GameObject("ads_panel");
+		fill(gui.AddComponent<store>()).is_game_play = true;
+
+		GameObject jet = prefab("jet");
+		jet.AddComponent<air_strike_movement>();
+		new GameObject("air_strike_controller") { tag = "air_strike_controller" }.AddComponent<store_item_controller>().jet = jet;
+
+		GameObject player = new GameObject("player") { tag = "Player" };
+		player.transform.position = new Vector3(0.0f, 0.0f, 30.0f);
+		player.AddComponent<BoxCollider>();
+		player.AddComponent<player_controller>();
+
+		new GameObject("dest_positions") { tag = "dest_pos" }.AddComponent<dest_positions>().dest_pos = new Transform[] {
+			point(-15.0f, 0.0f, 15.0f), point(-5.0f, 0.0f, 15.0f), point(5.0f, 0.0f, 15.0f), point(15.0f, 0.0f, 15.0f)
+		};
+		new GameObject("gui_buttons") { tag = "gui_buttons" };
+		new GameObject("ads") { tag = "ads_obj" }.AddComponent<AdService>();
+
+		GameObject blood = prefab("blood");
+		GameObject explosion = prefab("air_strike_explosion");
+		GameObject bullet = prefab("enemy_bullet");
+		bullet.AddComponent<enemy_bullet_mover>();
+		bullet.AddComponent<BoxCollider>();
+		GameObject rocket = prefab("rocket");
+		rocket.AddComponent<enemy_bullet_mover>().is_rocket = true;
+		rocket.AddComponent<BoxCollider>();
+		rocket.AddComponent<Damage>();
+		rocket.AddComponent<rocket_explosion>().explosion = prefab("rocket_explosion");
+
+		enemy_spawner spawner = new GameObject("spawner").AddComponent<enemy_spawner>();
+		spawner.enemy_prefabs = new GameObject[] {
+			enemy("zombie", enemy_controller.enemy_type.zombie, bullet, blood, explosion,
+				"walk", "run1", "run2", "run3", "hit1", "hit2", "attack1", "attack2", "death1", "death2"),
+			enemy("soldier", enemy_controller.enemy_type.soldier, rocket, blood, explosion,
+				"run", "idle", "idle", "idle", "death", "fire")
+		};
+		spawner.spawn_points = new Transform[] {
+			point(-20.0f, 0.0f, 0.0f), point(-10.0f, 0.0f, 0.0f), point(10.0f, 0.0f, 0.0f), point(20.0f, 0.0f, 0.0f)
+		};
+	}
+
+	/// <summary>An enemy prefab: its clips by the indices that enemy_controller reads for its type.</summary>
+	static GameObject enemy(string name, enemy_controller.enemy_type type, GameObject bullet, GameObject blood, GameObject explosion, params string[] clips) {
+		GameObject enemy = prefab(name);
+		enemy.tag = "enemy_soldier";
+		enemy_controller script = enemy.AddComponent<enemy_controller>();
+		script.type_of_enemy = type;
+		script.animations = clips;
+		script.anim = enemy.AddComponent<Animation>();
+		enemy.AddComponent<NavMeshAgent>();
+		enemy.AddComponent<BoxCollider>();
+		enemy.AddComponent<Rigidbody>().isKinematic = true;
+		script.bullet_prefab = bullet;
+		script.bullet_fire_pos = enemy.transform;
+		script.blood_prefab = blood;
+		script.blood_ins_pos = enemy.transform;
+		script.air_strike_explosion = explosion;
+		return enemy;
 	}
 }

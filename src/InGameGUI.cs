@@ -350,6 +350,7 @@ public class InGameGUI : MonoBehaviour {
 				{			
 					
 					GUI.DrawTexture(game_lost_bgR,game_lost_bg);			
+					GUI.Label(failure_text_labelR,failure_string[failure_rand],skin.customStyles[4]);
 					if(GUI.Button(buy_btnR,"",buy_btn))
 					{
 						store_script.is_store_selected=true;
@@ -383,6 +384,8 @@ public class InGameGUI : MonoBehaviour {
 		{		
 			is_game_ended=true;
 			game_status=status;
+			// One hint is picked for the lose screen.
+			failure_rand=Random.Range(0,failure_string.Length);
 			calculate_scores();
 			
 			check_for_rockets();				
