@@ -10,10 +10,7 @@ public class level_tests {
 
 	/// <summary>Starts the example's build and plays level 1 from the menu.</summary>
 	static void play() {
-		menu_tests.start();
-		menu_tests.press("play_btn");
-		menu_tests.press("mission_selection_btn");
-		menu_tests.press("level_btn");
+		store_tests.to_store();
 		menu_tests.press("play_btn");
 	}
 
@@ -51,7 +48,7 @@ public class level_tests {
 		menu_tests.press("pause_btn");
 		Assert.Equal(0.0f, Time.timeScale);
 		Assert.Equal("ad", Engine.log.Last());
-		Assert.True(Engine.scene.First(go => go.name == "ads_panel").activeSelf);
+		Assert.True(menu_tests.find("ads_panel").activeSelf);
 		menu_tests.press("resume_btn");
 		Assert.Equal(1.0f, Time.timeScale);
 		Assert.Contains("button pause_btn", Engine.screen);

@@ -27,7 +27,7 @@ public class menu_tests {
 		Engine.Frame();
 	}
 
-	static GameObject find(string name) {
+	internal static GameObject find(string name) {
 		return Engine.scene.First(go => go.name == name);
 	}
 

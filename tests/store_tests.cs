@@ -10,6 +10,11 @@ public class store_tests {
 	static void open_store(int coins) {
 		Engine.Reset();
 		PlayerPrefs.SetInt("total_coins", coins);
+		to_store();
+	}
+
+	/// <summary>Starts the example's build and goes from the main menu to the store, by level 1's button.</summary>
+	internal static void to_store() {
 		menu_tests.start();
 		menu_tests.press("play_btn");
 		menu_tests.press("mission_selection_btn");
