@@ -20,8 +20,8 @@ public class air_strike_movement : MonoBehaviour {
 
             // The start point is 50 units back and the end point 150 units ahead along a direction
             // taken from the jet's rotation, so the path crosses the player's position.
-            start_pos = player_trans.position - transform.InverseTransformDirection(Vector3.forward) * 50.0f;
-            final_pos = player_trans.position +  transform.InverseTransformDirection(Vector3.forward) * 150.0f;
+            start_pos = player_trans.position - transform.TransformDirection(Vector3.forward) * 50.0f;
+            final_pos = player_trans.position +  transform.TransformDirection(Vector3.forward) * 150.0f;
 
             transform.position = start_pos;
             

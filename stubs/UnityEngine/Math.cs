@@ -98,10 +98,6 @@ namespace UnityEngine {
 				(float)( -Math.Sin(yaw) * Math.Sin(pitch) ), (float)( Math.Cos(yaw) * Math.Cos(pitch) ));
 		}
 
-		public static Quaternion Inverse(Quaternion rotation) {
-			return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
-		}
-
 		public static Vector3 operator *(Quaternion q, Vector3 v) {
 			Vector3 u = new Vector3(q.x, q.y, q.z);
 			Vector3 t = cross(u, v) * 2.0f;

@@ -198,8 +198,8 @@ namespace UnityEngine {
 			rotation = Quaternion.LookRotation(worldPosition - position);
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction) {
-			return Quaternion.Inverse(rotation) * direction;
+		public Vector3 TransformDirection(Vector3 direction) {
+			return rotation * direction;
 		}
 	}
 
