@@ -12,7 +12,7 @@ public class InGameGUI : MonoBehaviour {
 	bool is_game_ended;
 	bool game_status;
 	int soldier_killed;
-	int infantry_units_killed;
+	int humvee_destroyed;
 	int heli_destroyed;
 	int total_coins;
 	int player_health;
@@ -419,11 +419,11 @@ public class InGameGUI : MonoBehaviour {
 	public void calculate_scores()
 	{
 		soldier_killed=GameManager.soldier_killed;
-		infantry_units_killed=GameManager.humvee_destroyed;
+		humvee_destroyed=GameManager.humvee_destroyed;
 		heli_destroyed=GameManager.heli_destroyed;
 		// Coins are weighted per kill type: 10 soldiers, 2 humvees and 1 heli give 20+10+10 = 40
 		// coins.
-		total_coins=soldier_killed*2+infantry_units_killed*5+heli_destroyed*10;
+		total_coins=soldier_killed*2+humvee_destroyed*5+heli_destroyed*10;
 		if(game_status)//if player has won the game
 		{		
 			int tc=PlayerPrefs.GetInt("total_coins");
