@@ -50,8 +50,7 @@ public class InGameGUI : MonoBehaviour {
 	{
 		Mode = 0;
 		player_health=100;
-		// -1 keeps the screen from dimming during play.
-		Screen.sleepTimeout=-1;
+		Screen.sleepTimeout=SleepTimeout.NeverSleep;
 		Screen.orientation = ScreenOrientation.LandscapeLeft;
 	}
 	
@@ -195,7 +194,7 @@ public class InGameGUI : MonoBehaviour {
 		// preserved.
 		float x=Screen.width/native_width;
 		float y=Screen.height/native_height;			
-		GUI.matrix=Matrix4x4.TRS(new Vector3(0,0,0),Quaternion.identity,new Vector3(x,y,1));
+		GUI.matrix=Matrix4x4.TRS(Vector3.zero,Quaternion.identity,new Vector3(x,y,1));
 			
 		switch(Mode)
 		{

@@ -114,7 +114,7 @@ public class store : MonoBehaviour {
 		if ( is_store_selected ) {
 			float rx = Screen.width/native_width;
 		    float ry = Screen.height/native_height;
-		    GUI.matrix = Matrix4x4.TRS (new Vector3( 0.0f, 0.0f, 0.0f), Quaternion.identity, new Vector3(rx, ry, 1.0f));
+		    GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3(rx, ry, 1.0f));
 
 		    // Time is paused once per opening. called is reset while the store is closed, so the
 		    // next opening pauses again.
