@@ -73,9 +73,7 @@ public class enemy_bullet_mover : MonoBehaviour {
 
     public void define_damage() {
 
-            int level_no =  GameManager.level_no;
-
-            damage  = Mathf.Clamp( (level_no / 2), 5.0f, 11.0f);
+            damage  = Mathf.Clamp( GameManager.level_no / 2, 5.0f, 11.0f);
 
     }
 }

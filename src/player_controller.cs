@@ -25,7 +25,7 @@ public class player_controller : MonoBehaviour {
 		overall_damage += damage;
 		gui_script.health_changes((int)overall_damage);
 
-		if ( (int)overall_damage >= 100 ) {
+		if ( overall_damage >= 100.0f ) {
 			gui_script.game_is_ended(false);
 		}
 	}
