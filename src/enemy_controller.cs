@@ -523,8 +523,8 @@ public class enemy_controller : MonoBehaviour {
         current_animation = animations[current_anim_id];
 
 
-        int con = Random.Range(0, dest_script.dest_pos.Length);
-        target_point = dest_script.dest_pos[con].position;
+        int dest_id = Random.Range(0, dest_script.dest_pos.Length);
+        target_point = dest_script.dest_pos[dest_id].position;
 
         agent.SetDestination(target_point);
 
